@@ -66,6 +66,8 @@ namespace KGnNivelBD
         {
                 g_valueA = valueA;
                 g_valueB = valueB;
+                // The channel being replaced is usually the broken one, so it is aborted, not closed.
+                if (com != null) ((IClientChannel)com).Abort();
                 com = new ServiceWrapper<IKGnNivelWCF>(valueA, valueB).Channel;
            
         }

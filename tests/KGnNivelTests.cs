@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using AppServer;
@@ -170,12 +171,14 @@ namespace KGnNivelBD.Tests
         {
             KGnNivel other = Connect("luis");
             KGnNivel third = Connect("eva");
+            IClientChannel dropped = (IClientChannel)typeof(KGnNivel).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(nivel);
             host.Abort();
             host = KGnNivelService.Open(port);
 
             object dataOut;
             string error;
             Assert.Equal(1, nivel.EjecutarSQL(new object[] { "select 1" }, out dataOut, out error));
+            Assert.Equal(CommunicationState.Closed, dropped.State);
             COMException e = Assert.Throws<COMException>(() => other.Generic(new object[0], out dataOut));
             Assert.Contains(SessionExpired, e.Message);
             Assert.Equal(0, third.ProgramLogin(new object[] { "eva" }, out dataOut, out error));
