@@ -38,8 +38,8 @@ namespace KGnNivelBD
         /// The Set_Appserver arguments are kept so InicializaServer can build a new channel with
         /// the same arguments.
         /// </summary>
-        string g_valueA;
-        string g_valueB;
+        string g_host;
+        string g_port;
 
 
         public KGnNivel()
@@ -54,7 +54,7 @@ namespace KGnNivelBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
             
@@ -62,13 +62,13 @@ namespace KGnNivelBD
         }
         
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-                g_valueA = valueA;
-                g_valueB = valueB;
+                g_host = host;
+                g_port = port;
                 // The channel being replaced is usually the broken one, so it is aborted, not closed.
                 if (com != null) ((IClientChannel)com).Abort();
-                com = new ServiceWrapper<IKGnNivelWCF>(valueA, valueB).Channel;
+                com = new ServiceWrapper<IKGnNivelWCF>(host, port).Channel;
            
         }
 
@@ -617,7 +617,7 @@ namespace KGnNivelBD
     [ComVisible(true)]
     public interface IKGnNivel
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
        
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
