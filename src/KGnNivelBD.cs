@@ -493,8 +493,7 @@ namespace KGnNivelBD
               try
             {
                 object[] dataIN = (object[])pDataIN;
-                int result = com.GenerarRMT(dataIN);
-                return result;
+                return com.GenerarRMT(dataIN);
             }
             catch (FaultException e)
             {
