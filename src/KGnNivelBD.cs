@@ -343,7 +343,7 @@ namespace KGnNivelBD
             }
             catch (FaultException e)
             {
-                throw new COMException(e.Message); ;
+                throw new COMException(e.Message);
 
             }
             catch (CommunicationException e)
@@ -360,7 +360,7 @@ namespace KGnNivelBD
             }
             catch (Exception e)
             {
-                throw new COMException(e.Message); ;
+                throw new COMException(e.Message);
             }
 
         }
@@ -414,7 +414,7 @@ namespace KGnNivelBD
             }
             catch (FaultException e)
             {
-                throw new COMException( e.Message); ;
+                throw new COMException( e.Message);
 
             }
             catch (CommunicationException e)
@@ -439,7 +439,7 @@ namespace KGnNivelBD
               }
             catch (FaultException e)
             {
-                throw new COMException( e.Message); ;
+                throw new COMException( e.Message);
 
             }
             catch (CommunicationException e)
@@ -470,7 +470,7 @@ namespace KGnNivelBD
             }
             catch (FaultException e)
             {
-                throw new COMException( e.Message); ;
+                throw new COMException( e.Message);
 
             }
             catch (CommunicationException e)
@@ -497,7 +497,7 @@ namespace KGnNivelBD
             }
             catch (FaultException e)
             {
-                throw new COMException( e.Message); ;
+                throw new COMException( e.Message);
 
             }
             catch (CommunicationException e)
@@ -525,7 +525,7 @@ namespace KGnNivelBD
             }
             catch (FaultException e)
             {
-                throw new COMException( e.Message ); ;
+                throw new COMException( e.Message );
 
             }
             catch (CommunicationException e)
@@ -561,7 +561,7 @@ namespace KGnNivelBD
             }
             catch (FaultException e)
             {
-                throw new COMException(e.Message); ;
+                throw new COMException(e.Message);
 
             }
             catch (CommunicationException e)
